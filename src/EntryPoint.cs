@@ -47,7 +47,7 @@ namespace Plugin {
                     item.SendDefaultPii = true;
                     item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                     // Holds up to 300 breadcrumbs as context for each event.
-                    item.MaxBreadcrumbs = 30 * 10;
+                    item.MaxBreadcrumbs = 300;
                     item.Environment = "dev";
                     item.Release = "0.1.80.1";
                     item.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Information;
