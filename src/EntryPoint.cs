@@ -54,7 +54,7 @@ namespace Plugin {
                     // Information and above are kept only as breadcrumbs, while Warning and above
                     // are sent as Sentry events. This is why the start message is logged as a
                     // warning.
-                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;//events
+                    item.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
                     item.DefaultTags.Add("ProjectName", "%plugin_project_name%");
                     item.DefaultTags.Add("SourceName", "plugin");
                     item.DefaultTags.Add("ReleaseVersion", "0.1.80.1");
